@@ -1,4 +1,5 @@
 using System;
+using Word = Microsoft.Office.Interop.Word;
 
 namespace WordToLatex
 {

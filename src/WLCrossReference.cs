@@ -3,7 +3,6 @@ using System;
 
 namespace WordToLatex
 {
-	enum WLCrossReferenceType{COMMON_REFERENCE,PAGE_REFERENCE};
 	
 	/// <summary>
 	/// Summary description for WLCrossReference.

@@ -1,5 +1,5 @@
 using System;
-using Word;
+using Microsoft.Office.Interop.Word;
 
 namespace WordToLatex
 {

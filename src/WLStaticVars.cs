@@ -1,13 +1,5 @@
 namespace WordToLatex
 {
-	/// <summary>
-	/// Родительский класс для лога ошибок
-	/// </summary>
-	public interface ILog
-	{
-		void WriteLine(string line);
-	}
-
   /// <summary>
   /// Типы абзацев при конвертировании в латехе
   /// </summary>

@@ -339,6 +339,34 @@ namespace WordToLatex
             return 0;
         }
 
+        /// <summary>
+        /// Adds a style mark over each paragraph whose style is not Normal, from its start
+        /// to just before its paragraph mark; one WLStyle is made for each style name.
+        /// </summary>
+        public static void GetStyles()
+        {
+            WLConvertor.Log.WriteLine("Converting styles");
+            System.Collections.Hashtable styles = new System.Collections.Hashtable();
+            object normal = Word.WdBuiltinStyle.wdStyleNormal;
+            string normalName = WLConvertor.Doc.Styles.Item(ref normal).NameLocal;
+            foreach (Word.Paragraph paragraph in WLConvertor.Doc.Paragraphs)
+            {
+                Word.Style style = (Word.Style)paragraph.Style;
+                if (style.NameLocal == normalName)
+                    continue;
+                WLStyle wlStyle = (WLStyle)styles[style.NameLocal];
+                if (wlStyle == null)
+                {
+                    wlStyle = new WLStyle(style);
+                    styles[style.NameLocal] = wlStyle;
+                }
+                WLStyleInstance instance = new WLStyleInstance(wlStyle);
+                instance.StartPos = paragraph.Range.Start;
+                instance.EndPos = paragraph.Range.End - 1;
+                WLMarks.AddStartAndEndMark(instance);
+            }
+        }
+
         public static string LatexCommands
         {
             get
