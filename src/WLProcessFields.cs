@@ -438,7 +438,7 @@ namespace WordToLatex
             {
                 return;
             }
-            s = s.Remove(0, 7);
+            s = s.Remove(0, 6);
             s = WLCharTranslation.UnTranslateSpecialLatexChars(s);
             s = s.Replace("\r", WLConvertor.Out.NewLine);
             WLLatexCommand latexCommand = new WLLatexCommand(s, position);

@@ -352,7 +352,7 @@ namespace WordToLatex
             foreach (Word.Paragraph paragraph in WLConvertor.Doc.Paragraphs)
             {
                 Word.Style style = (Word.Style)paragraph.Style;
-                if (style.NameLocal == normalName)
+                if (style.NameLocal == normalName || paragraph.Range.End - 1 <= paragraph.Range.Start)
                     continue;
                 WLStyle wlStyle = (WLStyle)styles[style.NameLocal];
                 if (wlStyle == null)

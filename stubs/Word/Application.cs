@@ -132,7 +132,7 @@ namespace Microsoft.Office.Interop.Word
 
 		/// <summary>
 		/// Puts clip on Word's clipboard and on the system clipboard (a picture as an image if it can be
-		/// decoded, else text).
+		/// decoded, else the text), from an STA thread.
 		/// </summary>
 		internal void Copy(Clip clip)
 		{
@@ -148,13 +148,15 @@ namespace Microsoft.Office.Interop.Word
 						if (clip.Picture != null && clip.Picture.Data != null)
 							image = Image.FromStream(new MemoryStream(clip.Picture.Data));
 					}
-					catch (ArgumentException)
+					catch (Exception)
 					{
 					}
 					if (image != null)
 						Clipboard.SetImage(image);
 					else if (clip.Picture == null && clip.Text.Length > 0)
 						Clipboard.SetText(clip.Text);
+					else if (clip.Picture == null)
+						Clipboard.Clear();
 				}
 				catch (Exception e)
 				{

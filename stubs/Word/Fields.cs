@@ -13,11 +13,14 @@ namespace Microsoft.Office.Interop.Word
 	{
 		internal Range Place;
 		internal string CodeText;
+		/// <summary>Place of the field's beginning among the beginnings of the fields.</summary>
+		internal int Order;
 
-		internal Field(Range place, string code)
+		internal Field(Range place, string code, int order)
 		{
 			Place = place;
 			CodeText = code;
+			Order = order;
 		}
 
 		/// <summary>
@@ -145,12 +148,12 @@ namespace Microsoft.Office.Interop.Word
 	}
 
 	/// <summary>
-	/// Fields in document order.
+	/// Fields in document order (an outer field before those inside it).
 	/// </summary>
 	public class Fields : WordCollection<Field>
 	{
 		internal Fields(IEnumerable<Field> items)
-			: base(items.OrderBy(f => f.Place.Start), f => f.Place)
+			: base(items.OrderBy(f => f.Place.Start).ThenBy(f => f.Order), f => f.Place)
 		{
 		}
 	}

@@ -109,16 +109,11 @@ namespace Microsoft.Office.Interop.Word
 			}
 			set
 			{
-				Replace(value, null);
+				Sync();
+				int s = start;
+				Story.Replace(s, end, value);
+				Set(Story, s, s + value.Length);
 			}
-		}
-
-		internal void Replace(string text, CharFormat format)
-		{
-			Sync();
-			int s = start;
-			Story.Replace(s, end, text, format);
-			Set(Story, s, s + text.Length);
 		}
 
 		/// <summary>
@@ -132,29 +127,17 @@ namespace Microsoft.Office.Interop.Word
 				e = Math.Min(s + (Count is int ? (int)Count : 1), Story.Length);
 			if (s == e)
 				return 0;
-			Story.Replace(s, e, "", null);
+			Story.Replace(s, e, "");
 			Set(Story, s, s);
 			return 1;
 		}
 
 		/// <summary>
-		/// The Count-th character (or paragraph) before the range, or null if there is none.
+		/// The Count-th character before the range, or null if there is none.
 		/// </summary>
 		public Range Previous(ref object Unit, ref object Count)
 		{
-			int count = Count is int ? (int)Count : 1;
-			if (Unit is WdUnits && (WdUnits)Unit == WdUnits.wdParagraph)
-			{
-				int p = Story.ParagraphStart(Start);
-				for (int i = 0; i < count; i++)
-				{
-					if (p == 0)
-						return null;
-					p = Story.ParagraphStart(p - 1);
-				}
-				return new Range(Story, p, Story.ParagraphEnd(p));
-			}
-			int s = Start - count;
+			int s = Start - (Count is int ? (int)Count : 1);
 			return s < 0 ? null : new Range(Story, s, s + 1);
 		}
 
@@ -176,11 +159,11 @@ namespace Microsoft.Office.Interop.Word
 				return;
 			if (clip.Picture == null)
 			{
-				Replace(clip.Text, null);
+				Text = clip.Text;
 				return;
 			}
-			Replace("\b", null);
-			Shape shape = new Shape(new Range(Story, Start, Start + 1, true), clip.Picture);
+			Text = "\b";
+			Shape shape = new Shape(new Range(Story, Start, Start + 1, true), clip.Picture.Copy());
 			Story.Shapes.Add(shape);
 		}
 
@@ -259,9 +242,9 @@ namespace Microsoft.Office.Interop.Word
 		{
 			get
 			{
-				Cell cell = Story.CellAt(Start, End);
-				if (cell != null)
-					return new Tables(new Table[] { cell.Table });
+				Table table = Story.Tables.Where(t => t.Place.Start <= Start && Math.Max(End, Start + 1) <= t.Place.End).OrderBy(t => -t.Level).FirstOrDefault();
+				if (table != null)
+					return new Tables(new Table[] { table });
 				return new Tables(Story.Tables.Where(t => t.Level == 1 && t.Place.Start >= Start && t.Place.End <= End));
 			}
 		}

@@ -37,11 +37,12 @@ namespace Microsoft.Office.Interop.Word
 		Story story;
 		StringBuilder text;
 		List<CharFormat> formats;
-		/// <summary>Complex fields begun and not ended: their code, and where their result starts (-1 while in the code).</summary>
+		/// <summary>Complex fields begun and not ended: their code, where their result starts (-1 while in the
+		/// code) and their place in the order fields begin.</summary>
 		Stack<KeyValuePair<StringBuilder, int[]>> open = new Stack<KeyValuePair<StringBuilder, int[]>>();
 		Dictionary<string, KeyValuePair<string, int>> marks = new Dictionary<string, KeyValuePair<string, int>>();
 		List<KeyValuePair<Footnote, string>> notes = new List<KeyValuePair<Footnote, string>>();
-		int sectionStart;
+		int sectionStart, fieldsBegun;
 
 		/// <summary>
 		/// Opens the package at path and reads it into a new document.
@@ -399,6 +400,8 @@ namespace Microsoft.Office.Interop.Word
 					column += span;
 				}
 				table.RowCells.Add(row.ToArray());
+				if (formats.Count > start)
+					Add("\r\a", formats[formats.Count - 1]);
 			}
 			XElement tableBorders = property("tblBorders");
 			foreach (KeyValuePair<Cell, XElement> pair in properties)
@@ -446,17 +449,19 @@ namespace Microsoft.Office.Interop.Word
 						RunContent(e.Elements(), RunFormat(paragraphRun, rPr, para));
 						break;
 					case "hyperlink":
+						int order = ++fieldsBegun;
 						Inline(e, para, paragraphRun);
 						string id = e.Attribute(R + "id") == null ? null : e.Attribute(R + "id").Value;
 						string target = part.HyperlinkRelationships.Where(h => h.Id == id).Select(h => h.Uri.OriginalString).FirstOrDefault();
 						if (target != null)
-							AddField("HYPERLINK \"" + target + "\"", start);
+							AddField("HYPERLINK \"" + target + "\"", start, order);
 						else if (Attr(e, "anchor") != null)
-							AddField("HYPERLINK \\l \"" + Attr(e, "anchor") + "\"", start);
+							AddField("HYPERLINK \\l \"" + Attr(e, "anchor") + "\"", start, order);
 						break;
 					case "fldSimple":
+						order = ++fieldsBegun;
 						Inline(e, para, paragraphRun);
-						AddField(Attr(e, "instr"), start);
+						AddField(Attr(e, "instr"), start, order);
 						break;
 					case "bookmarkStart": case "bookmarkEnd":
 						Mark(e);
@@ -472,9 +477,9 @@ namespace Microsoft.Office.Interop.Word
 			}
 		}
 
-		void AddField(string code, int start)
+		void AddField(string code, int start, int order)
 		{
-			story.Fields.Add(new Field(new Range(story, start, text.Length, true), code ?? ""));
+			story.Fields.Add(new Field(new Range(story, start, text.Length, true), code ?? "", order));
 		}
 
 		void Mark(XElement e)
@@ -504,7 +509,7 @@ namespace Microsoft.Office.Interop.Word
 							Add("\t", f);
 						break;
 					case "br":
-						Add(Attr(c, "type") == "page" ? "\f" : "\v", f);
+						Add(Attr(c, "type") == "page" ? "\f" : Attr(c, "type") == "column" ? "\u000e" : "\v", f);
 						break;
 					case "cr":
 						Add("\v", f);
@@ -523,13 +528,13 @@ namespace Microsoft.Office.Interop.Word
 					case "fldChar":
 						string type = Attr(c, "fldCharType");
 						if (type == "begin")
-							open.Push(new KeyValuePair<StringBuilder, int[]>(new StringBuilder(), new int[] { -1 }));
+							open.Push(new KeyValuePair<StringBuilder, int[]>(new StringBuilder(), new int[] { -1, ++fieldsBegun }));
 						else if (type == "separate" && open.Count > 0)
 							open.Peek().Value[0] = at;
 						else if (type == "end" && open.Count > 0)
 						{
 							KeyValuePair<StringBuilder, int[]> field = open.Pop();
-							AddField(field.Key.ToString(), field.Value[0] < 0 ? at : field.Value[0]);
+							AddField(field.Key.ToString(), field.Value[0] < 0 ? at : field.Value[0], field.Value[1]);
 						}
 						break;
 					case "instrText":
@@ -637,7 +642,7 @@ namespace Microsoft.Office.Interop.Word
 			Add("\u0001", f);
 			story.InlineShapes.Add(new InlineShape(new Range(story, at, at + 1, true), picture));
 			if (ole && !(open.Count > 0 && open.Peek().Value[0] >= 0))
-				AddField("EMBED " + Attr(e.Element(O + "OLEObject"), "ProgID"), at);
+				AddField("EMBED " + Attr(e.Element(O + "OLEObject"), "ProgID"), at, ++fieldsBegun);
 		}
 
 		/// <summary>

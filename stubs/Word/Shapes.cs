@@ -13,6 +13,11 @@ namespace Microsoft.Office.Interop.Word
 		internal byte[] Data;
 		internal float Width, Height;
 		internal string AlternativeText = "";
+
+		internal Picture Copy()
+		{
+			return (Picture)MemberwiseClone();
+		}
 	}
 
 	/// <summary>

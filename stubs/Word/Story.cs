@@ -48,16 +48,16 @@ namespace Microsoft.Office.Interop.Word
 		}
 
 		/// <summary>
-		/// Replaces [s, e) by text (a `\n` is a paragraph end); the new characters take format, or the
-		/// format of the text they replace or follow. The final paragraph mark stays unless replaced by one.
+		/// Replaces [s, e) by text (a `\n` is a paragraph end); the new characters take the format of the
+		/// text they replace, or of the text they follow in its paragraph. The final paragraph mark stays
+		/// unless replaced by one.
 		/// </summary>
-		internal void Replace(int s, int e, string text, CharFormat format)
+		internal void Replace(int s, int e, string text)
 		{
 			text = text.Replace('\n', '\r');
 			if (e == Length && e > s && !text.EndsWith("\r"))
 				e--;
-			if (format == null && Formats.Count > 0)
-				format = Formats[s < e || s == 0 || Text[s - 1] == '\r' || Text[s - 1] == '\a' ? Math.Min(s, Length - 1) : s - 1];
+			CharFormat format = Formats[s < e || s == 0 || Text[s - 1] == '\r' || Text[s - 1] == '\a' ? Math.Min(s, Length - 1) : s - 1];
 			Text = Text.Substring(0, s) + text + Text.Substring(e);
 			Formats.RemoveRange(s, e - s);
 			Formats.InsertRange(s, Enumerable.Repeat(format, text.Length));

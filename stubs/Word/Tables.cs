@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Interop.Word
 {
 	/// <summary>
-	/// A table: rows of cells over a grid of columns.
+	/// A table: rows of cells over a grid of columns; each row ends with an end-of-row mark `\r\a`.
 	/// </summary>
 	public class Table
 	{
