@@ -457,8 +457,8 @@ namespace WordToLatex
     /// </summary>
     class WLFontStyle : WLDocumentMark
     {
-        private string _start;
-        private string _end;
+        private string _start = "";
+        private string _end = "";
 
         /// <summary>
         /// Constructor
