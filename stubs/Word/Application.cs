@@ -156,7 +156,7 @@ namespace Microsoft.Office.Interop.Word
 					else if (clip.Picture == null && clip.Text.Length > 0)
 						Clipboard.SetText(clip.Text);
 					else if (clip.Picture == null)
-						Clipboard.Clear();
+						Clipboard.SetDataObject(new DataObject(DataFormats.Text, "")); // empty, but there as on Windows
 				}
 				catch (Exception e)
 				{
