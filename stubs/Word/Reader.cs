@@ -461,7 +461,7 @@ namespace Microsoft.Office.Interop.Word
 					case "fldSimple":
 						order = ++fieldsBegun;
 						Inline(e, para, paragraphRun);
-						AddField(Attr(e, "instr"), start, order);
+						AddField(Attr(e, "instr"), start, order, RunFormat(paragraphRun, null, para));
 						break;
 					case "bookmarkStart": case "bookmarkEnd":
 						Mark(e);
@@ -477,8 +477,11 @@ namespace Microsoft.Office.Interop.Word
 			}
 		}
 
-		void AddField(string code, int start, int order)
+		void AddField(string code, int start, int order, CharFormat f = null)
 		{
+			// Word draws an EQ field's formula even where the file keeps no result: one object character
+			if (f != null && start == text.Length && System.Text.RegularExpressions.Regex.IsMatch(code ?? "", @"^\s*EQ\s"))
+				Add("\u0001", f);
 			story.Fields.Add(new Field(new Range(story, start, text.Length, true), code ?? "", order));
 		}
 
@@ -534,7 +537,7 @@ namespace Microsoft.Office.Interop.Word
 						else if (type == "end" && open.Count > 0)
 						{
 							KeyValuePair<StringBuilder, int[]> field = open.Pop();
-							AddField(field.Key.ToString(), field.Value[0] < 0 ? at : field.Value[0], field.Value[1]);
+							AddField(field.Key.ToString(), field.Value[0] < 0 ? at : field.Value[0], field.Value[1], f);
 						}
 						break;
 					case "instrText":
