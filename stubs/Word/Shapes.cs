@@ -21,25 +21,17 @@ namespace Microsoft.Office.Interop.Word
 	}
 
 	/// <summary>
-	/// A picture in the text, one character of the story.
+	/// A picture placed at one character of the story: what inline and floating pictures share.
 	/// </summary>
-	public class InlineShape
+	public abstract class PlacedPicture
 	{
 		internal Range Place;
 		internal Picture Picture;
 
-		internal InlineShape(Range place, Picture picture)
+		internal PlacedPicture(Range place, Picture picture)
 		{
 			Place = place;
 			Picture = picture;
-		}
-
-		/// <summary>
-		/// The picture's character.
-		/// </summary>
-		public Range Range
-		{
-			get { return Place; }
 		}
 
 		/// <summary>
@@ -67,6 +59,24 @@ namespace Microsoft.Office.Interop.Word
 		{
 			get { return Picture.AlternativeText; }
 			set { Picture.AlternativeText = value; }
+		}
+	}
+
+	/// <summary>
+	/// A picture in the text, one character of the story.
+	/// </summary>
+	public class InlineShape : PlacedPicture
+	{
+		internal InlineShape(Range place, Picture picture) : base(place, picture)
+		{
+		}
+
+		/// <summary>
+		/// The picture's character.
+		/// </summary>
+		public Range Range
+		{
+			get { return Place; }
 		}
 
 		/// <summary>
@@ -91,15 +101,10 @@ namespace Microsoft.Office.Interop.Word
 	/// <summary>
 	/// A floating picture, anchored at one character of the story.
 	/// </summary>
-	public class Shape
+	public class Shape : PlacedPicture
 	{
-		internal Range Place;
-		internal Picture Picture;
-
-		internal Shape(Range place, Picture picture)
+		internal Shape(Range place, Picture picture) : base(place, picture)
 		{
-			Place = place;
-			Picture = picture;
 		}
 
 		/// <summary>
@@ -108,33 +113,6 @@ namespace Microsoft.Office.Interop.Word
 		public Range Anchor
 		{
 			get { return Place; }
-		}
-
-		/// <summary>
-		/// Width in points.
-		/// </summary>
-		public float Width
-		{
-			get { return Picture.Width; }
-			set { Picture.Width = value; }
-		}
-
-		/// <summary>
-		/// Height in points.
-		/// </summary>
-		public float Height
-		{
-			get { return Picture.Height; }
-			set { Picture.Height = value; }
-		}
-
-		/// <summary>
-		/// Alternative text.
-		/// </summary>
-		public string AlternativeText
-		{
-			get { return Picture.AlternativeText; }
-			set { Picture.AlternativeText = value; }
 		}
 
 		/// <summary>
