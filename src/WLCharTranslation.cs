@@ -112,7 +112,8 @@ namespace WordToLatex
 
                 char ch = item.Char;
                 string translation = item.Translation;
-                str = str.Replace(translation, ch.ToString());
+                if (translation != "")
+                    str = str.Replace(translation, ch.ToString());
             }
 
             return str;

@@ -74,8 +74,10 @@ namespace WordToLatex
 						WLMarks.AddStartAndEndMark(bg);
 					}
 				}
-				catch (Exception)
-				{}
+				catch (Exception e)
+				{
+					WLConvertor.Log.WriteLine(e.Message);
+				}
 				//finding the next element
 				WLConvertor.WordApp.Selection.Find.Execute(missing, missing, missing,
 					missing, missing, missing, missing, missing, missing, missing,

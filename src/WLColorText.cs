@@ -101,6 +101,8 @@ namespace WordToLatex
 					}
 				}
 			}
+			if (prevColor != Word.WdColor.wdColorAutomatic)
+				WLMarks.AddStartAndEndMark(new WLColorText((int)prevColor, startchange, WLConvertor.Doc.Content.End));
 		}
 		#endregion
 	}

@@ -242,6 +242,7 @@ namespace WordToLatex
             }
             catch (WLFatalErrorException e)
             {
+                Quit();
                 throw e;
             }
             catch (Exception)
@@ -409,7 +410,6 @@ namespace WordToLatex
 
                     WordApp.ScreenUpdating = false;
                     ConvertInner();
-                    WordApp.ScreenUpdating = true;
                 }
                 catch (WLErrorException e)
                 {
@@ -428,6 +428,12 @@ namespace WordToLatex
             {
                 object nothing = System.Reflection.Missing.Value;
                 object save = Word.WdSaveOptions.wdDoNotSaveChanges;
+
+                try
+                {
+                    WordApp.ScreenUpdating = true;
+                }
+                catch (Exception){ };
 
                 try
                 {
@@ -690,7 +696,7 @@ namespace WordToLatex
             }
             catch (Exception)
             {
-                throw new WLFatalErrorException("Printer couldn't be selected. Probably bad name (or no name) specified.");
+                Log.WriteLine("Printer couldn't be selected. Probably bad name (or no name) specified.");
             }
 
             // adding document for printing instead of actual

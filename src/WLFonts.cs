@@ -168,9 +168,9 @@ namespace WordToLatex
                         func(range, style);
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-
+                    WLConvertor.Log.WriteLine(e.Message);
                 }
 
                 WLConvertor.WordApp.Selection.Find.Execute(ref missing, ref missing, ref missing, ref missing,

@@ -24,7 +24,7 @@ namespace WordToLatex
 			try
 			{
 				result = WLConfiguration.GetTranslationTableItem("FOOTNOTE").Start;
-				result += WLCharTranslation.TranslateSpecialChars(WLCharTranslation.TranslateSpecialLatexChars(WLCharTranslation.RemoveLowAsciiChars(_footnote.Range.Paragraphs.Item(1).Range.Text)));
+				result += WLCharTranslation.TranslateSpecialChars(WLCharTranslation.TranslateSpecialLatexChars(WLCharTranslation.RemoveLowAsciiChars(_footnote.Range.Text)));
 				result += WLConfiguration.GetTranslationTableItem("FOOTNOTE").End;
 			}
 			catch (WLErrorException e) 

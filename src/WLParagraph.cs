@@ -315,7 +315,10 @@ internal class WLParagraph : WLDocumentPart
 				else
 					break;
 			}
-			newtext = SpecialCharsTranslation(origtext.Substring(lp, origtext.Length - lp));
+			if (leaveParId < 0)
+				newtext = SpecialCharsTranslation(origtext.Substring(lp, origtext.Length - lp));
+			else
+				newtext = LeaveAsIsTranslation(origtext.Substring(lp, origtext.Length - lp));
 			s += newtext;
 				
 			//Option check WRAP_PARAGRAPHS

@@ -117,16 +117,26 @@ namespace WordToLatex
             {
                 inlineSape.AlternativeText = "@WL-SHAPEOK";
             }
-            // now translate fields with sequence
-            foreach (Word.Field field in WLConvertor.Doc.Fields)
+            // now translate fields with sequence; a field deleted or unlinked leaves the
+            // collection and the next one takes its index
+            Word.Fields fields = WLConvertor.Doc.Fields;
+            for (int i = 1; i <= fields.Count; )
             {
+                int count = fields.Count;
+                Word.Field field = fields.Item(i);
                 if (field.Type == Word.WdFieldType.wdFieldSequence)
                     ProcessField(field);
+                if (fields.Count == count)
+                    i++;
             }
 
-            foreach (Word.Field field in WLConvertor.Doc.Fields)
+            fields = WLConvertor.Doc.Fields;
+            for (int i = 1; i <= fields.Count; )
             {
-                ProcessField(field);
+                int count = fields.Count;
+                ProcessField(fields.Item(i));
+                if (fields.Count == count)
+                    i++;
             }
         }
 
@@ -316,8 +326,10 @@ namespace WordToLatex
             {
                 WLConvertor.WordApp.Selection.Copy();
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                WLConvertor.Log.WriteLine(e.Message);
+                return null;
             }
 
             switch (imageFormat)
@@ -371,6 +383,7 @@ namespace WordToLatex
                     string imgName = "img" + _imgCounter++ + ".png";
                     string dirName = Path.GetDirectoryName(WLConvertor.OuputFilename);
                     bmp.Save(dirName + "\\" + imgName, ImageFormat.Png);
+                    bmp.Dispose();
                     return imgName;
             }
             return null;

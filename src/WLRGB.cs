@@ -27,6 +27,7 @@ namespace WordToLatex
 		{
 			if (col == -16777216)
 				col = 0;
+			col &= 0xFFFFFF;
 			string colstr1 = System.Convert.ToString(GetRed(col), 16);
 			colstr1 = colstr1.ToUpper();
 			string colstr2 = System.Convert.ToString(GetGreen(col), 16);

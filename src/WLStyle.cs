@@ -121,7 +121,9 @@ namespace WordToLatex
                     string endString = WLConfiguration.GetTranslationTableItem("STYLE_DEFINITION").End;
                     if (WLConfiguration.IsLatex)
                     {
-                        string tmpUtf8Name = _name.Replace("1", "One").Replace("2", "Two").Replace("3", "Three").Replace("4", "Four").Replace("5", "Five").Replace("6", "Six").Replace("7", "Seven").Replace("8", "Eight").Replace("9", "Nine");
+                        // a letter outside a-z and A-Z is spelled by its code, hex digits 0-F as letters a-p
+                        string tmpUtf8Name = Regex.Replace(_name, @"[\p{L}-[a-zA-Z]]", m => new string(Array.ConvertAll(((int)m.Value[0]).ToString("X4").ToCharArray(), c => (char)('a' + Convert.ToInt32(c.ToString(), 16)))));
+                        tmpUtf8Name = tmpUtf8Name.Replace("1", "One").Replace("2", "Two").Replace("3", "Three").Replace("4", "Four").Replace("5", "Five").Replace("6", "Six").Replace("7", "Seven").Replace("8", "Eight").Replace("9", "Nine");
                         if (_startString.Trim().StartsWith("\\verb") || _startString.Trim().StartsWith("\\begin{verbatim}"))
                         {
                             return;
@@ -133,7 +135,7 @@ namespace WordToLatex
                     else
                     {
                         string tmpUtf8Name = _name;
-                        tmpName = Regex.Replace(tmpUtf8Name, "[^a-zA-Z0-9]", "");
+                        tmpName = Regex.Replace(tmpUtf8Name, @"[^\p{L}0-9]", "");
                         _latexDefinitionCommands += startString.Replace("#NAME", tmpName) + _startString + _endString + endString + WLConvertor.Out.NewLine;
                     }
                     _startString = WLConfiguration.GetTranslationTableItem("STYLE").Start;

@@ -73,20 +73,26 @@ namespace WordToLatex.Tests
 			Assert.StartsWith("%!PS-Adobe-3.0 EPSF-3.0\n%%BoundingBox: 72 740 132 770\n", eps);
 		}
 
-		[Fact]
-		public void ConvertsFromRunningWord()
+		/// <summary>
+		/// Converts with option EQUATIONS as given; without it, the conversion fails and writes nothing.
+		/// </summary>
+		[Theory]
+		[InlineData("convert", "\\begin{document}\n\nSome \\textbf{bold}\n\n\n\\end{document}\n")]
+		[InlineData(null, "")]
+		public void ConvertsFromRunningWord(string equations, string end)
 		{
 			string docx = Docx(P(R("Some ") + R("bold", "<w:b/>")));
 			string output = Path.Combine(Path.GetDirectoryName(docx), "out.tex");
 			Microsoft.Office.Interop.Word.ApplicationClass word = new Microsoft.Office.Interop.Word.ApplicationClass();
 			WLConvertor.Log = new ListLog();
-			WLConvertor.Init(docx, output, Config("latex", "PARAGRAPH_ALIGNMENTS", "no"), Folder);
+			WLConvertor.Init(docx, output, Config("latex", "PARAGRAPH_ALIGNMENTS", "no", "EQUATIONS", equations), Folder);
 			WLConvertor.WordApp = word;
 
 			WLConvertor.ConvertFromWord();
 
-			Assert.EndsWith("\\begin{document}\n\nSome \\textbf{bold}\n\n\n\\end{document}\n", File.ReadAllText(output));
+			Assert.EndsWith(end, File.ReadAllText(output));
 			Assert.Equal(0, word.Documents.Count);
+			Assert.True(word.ScreenUpdating);
 		}
 
 		/// <summary>

@@ -17,6 +17,27 @@ namespace WordToLatex.Tests
 			string body = Latex(P(R("a\\b{c}$&#^_%~ “q” – α") + Field(" PRIVATE latex:\\textbackslash hspace\\{1cm\\}\\textbackslash % ")));
 
 			Assert.Equal("a\\textbackslash b\\{c\\}\\$\\&\\#\\^{}\\_\\%\\~{} ``q'' -- $\\alpha$\\hspace{1cm}\\%\n\n", body);
+			// a reserved character without a translation stays as it is
+			Assert.Equal("a~b\\LaTeX{}\n\n", Latex(P(R("a~b") + Field(" PRIVATE latex:\\LaTeX{} ")), "char:~", ""));
+		}
+
+		[Fact]
+		public void ConvertsEachOfConsecutiveFields()
+		{
+			Assert.Equal("\\LaTeX{}\\quad{}\\index{Apple}x\n\n",
+				Latex(P(Field(" PRIVATE latex:\\LaTeX{} ") + Field(" PRIVATE latex:\\quad{} ") + Field(" XE \"Apple\" ") + R("x"))));
+		}
+
+		[Fact]
+		public void NamesCommandsOfStylesOutsideLatinScript()
+		{
+			List<string> log;
+			string docx = Docx(P(R("a"), "<w:pStyle w:val=\"Ya\"/>") + P(R("b"), "<w:pStyle w:val=\"Zhe\"/>"));
+
+			Assert.Contains("\\newcommand{\\styleaecp}[1]{#1}\n\\newcommand{\\styleaebg}[1]{#1}\n\\begin{document}\n\n\\styleaecp{a}\n\n\\styleaebg{b}\n\n",
+				Convert(docx, Config("latex", "CREATE_COMMANDS_FOR_STYLES", "yes", "PARAGRAPH_ALIGNMENTS", "no"), out log));
+			Assert.Contains("<styleDefinition name=\"Я\">\n        </styleDefinition>\n        <styleDefinition name=\"Ж\">",
+				Convert(docx, Config("xml", "CREATE_COMMANDS_FOR_STYLES", "yes"), out log, ".xml"));
 		}
 
 		[Fact]
@@ -197,12 +218,13 @@ namespace WordToLatex.Tests
 		[InlineData("NEW_LINE", "x", "Unknown value in NEW_LINE option")]
 		[InlineData("IMAGE_FORMAT", "gif", "Unknown value in IMAGE_FORMAT option")]
 		[InlineData("WRAP_PARAGRAPHS", "x", "Not a number in WRAP_PARAGRAPHS option")]
-		[InlineData("PRINTER_NAME", "", "Fatal error: Printer couldn't be selected. Probably bad name (or no name) specified.")]
+		[InlineData("PRINTER_NAME", "", "Printer couldn't be selected. Probably bad name (or no name) specified.")]
 		public void LogsBadOptionValues(string option, string value, string line)
 		{
 			List<string> log;
-			Convert(Docx(P(R("x") + Picture)), Config("latex", option, value), out log);
+			string output = Convert(Docx(P(R("x") + Picture)), Config("latex", option, value), out log);
 			Assert.Contains(line, log);
+			Assert.EndsWith("\\end{document}\n", output);
 		}
 	}
 }

@@ -41,12 +41,14 @@ namespace WordToLatex.Tests
 			"xmlns:pic=\"http://schemas.openxmlformats.org/drawingml/2006/picture\"";
 
 		/// <summary>
-		/// Styles: Normal (12 pt), Heading 1 and Code.
+		/// Styles: Normal (12 pt), Heading 1, Code, Я and Ж.
 		/// </summary>
 		const string Styles = "<w:styles " + Namespaces + "><w:docDefaults><w:rPrDefault><w:rPr><w:rFonts w:ascii=\"Times New Roman\"/><w:sz w:val=\"24\"/></w:rPr></w:rPrDefault></w:docDefaults>" +
 			"<w:style w:type=\"paragraph\" w:default=\"1\" w:styleId=\"Normal\"><w:name w:val=\"Normal\"/></w:style>" +
 			"<w:style w:type=\"paragraph\" w:styleId=\"Heading1\"><w:name w:val=\"heading 1\"/><w:basedOn w:val=\"Normal\"/><w:rPr><w:b/><w:sz w:val=\"32\"/></w:rPr></w:style>" +
-			"<w:style w:type=\"paragraph\" w:customStyle=\"1\" w:styleId=\"Code\"><w:name w:val=\"Code\"/><w:basedOn w:val=\"Normal\"/></w:style></w:styles>";
+			"<w:style w:type=\"paragraph\" w:customStyle=\"1\" w:styleId=\"Code\"><w:name w:val=\"Code\"/><w:basedOn w:val=\"Normal\"/></w:style>" +
+			"<w:style w:type=\"paragraph\" w:customStyle=\"1\" w:styleId=\"Ya\"><w:name w:val=\"Я\"/></w:style>" +
+			"<w:style w:type=\"paragraph\" w:customStyle=\"1\" w:styleId=\"Zhe\"><w:name w:val=\"Ж\"/></w:style></w:styles>";
 
 		/// <summary>
 		/// Numbering: numId 1 bullets, numId 2 numbers (two levels each).
@@ -138,7 +140,8 @@ namespace WordToLatex.Tests
 
 		/// <summary>
 		/// A copy of a shipped configuration (latex or xml) with options set; "item:NAME" sets an
-		/// item's "start|end", a null value removes the option or item.
+		/// item's "start|end", "char:C" the translation of reserved character C, a null value removes
+		/// the option or item.
 		/// </summary>
 		public static string Config(string format, params string[] nameValues)
 		{
@@ -150,7 +153,9 @@ namespace WordToLatex.Tests
 				string name = item ? nameValues[i].Substring(5) : nameValues[i];
 				XmlElement e = (XmlElement)config.SelectSingleNode(item ? "//item[@name='" + name + "']" : "//option[@name='" + name + "']");
 				string[] value = nameValues[i + 1] == null ? null : nameValues[i + 1].Split('|');
-				if (value == null)
+				if (name.StartsWith("char:"))
+					((XmlElement)config.SelectSingleNode("//specialLatexChars/char[@char='" + name.Substring(5) + "']")).SetAttribute("translation", value[0]);
+				else if (value == null)
 					e.ParentNode.RemoveChild(e);
 				else if (!item)
 					e.SetAttribute("value", value[0]);

@@ -397,13 +397,13 @@ namespace Microsoft.Office.Interop.Word
 		}
 
 		/// <summary>
-		/// Enumerates the items, skipping those removed meanwhile.
+		/// Enumerates the items by index among those present at each step, as Word does: an item
+		/// removed meanwhile gives its index to the next one, which is then passed over.
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			foreach (T item in items)
-				if (place == null || !place(item).Dead)
-					yield return item;
+			for (int i = 0; i < Count; i++)
+				yield return Live[i];
 		}
 	}
 
