@@ -22,7 +22,7 @@ namespace WordToLatex.MathType
 
         public static string Convert()
         {
-            MTXFormEqn(-2, 0, "", 0, -2, 7, "", 0, "", new WLMathTypeMTAPI_DIMS());
+            MTXFormEqn((int)DataSrcDst.mtxfmCLIPBOARD, 0, "", 0, (int)DataSrcDst.mtxfmCLIPBOARD, (int)DataFormat.mtxfmTEXT, "", 0, "", new WLMathTypeMTAPI_DIMS());
             IDataObject data = Clipboard.GetDataObject();
             if (data.GetDataPresent(DataFormats.Text))
             {
@@ -45,7 +45,7 @@ namespace WordToLatex.MathType
             }
             try
             {
-                MTInitAPI(1, -1);
+                MTInitAPI((int)InitApiEnum.mtinitLAUNCH_NOW, -1);
             }
             catch (System.Exception)
             {
@@ -53,7 +53,7 @@ namespace WordToLatex.MathType
             }
             try
             {
-                MTXFormSetTranslator(0, tdlTranslatorFileName);
+                MTXFormSetTranslator((int)SetTranslatorEnum.mtxfmTRANSL_INC_NONE, tdlTranslatorFileName);
             }
             catch (System.Exception)
             {
