@@ -25,23 +25,22 @@ namespace WordToLatex
 
 		public static string GetHTMLColor(long col)
 		{
-			if (col == -16777216)
+			if (col == (long)WdColor.wdColorAutomatic)
 				col = 0;
 			col &= 0xFFFFFF;
-			string colstr1 = System.Convert.ToString(GetRed(col), 16);
-			colstr1 = colstr1.ToUpper();
-			string colstr2 = System.Convert.ToString(GetGreen(col), 16);
-			colstr2 = colstr2.ToUpper();
-			string colstr3 = System.Convert.ToString(GetBlue(col), 16);
-			colstr3 = colstr3.ToUpper();
-			if (colstr1.Length == 1)
-				colstr1 = "0" + colstr1;
-			if (colstr2.Length == 1)
-				colstr2 = "0" + colstr2;
-			if (colstr3.Length == 1)
-				colstr3 = "0" + colstr3;
-			string colstr = colstr1 + colstr2 + colstr3;
-			return colstr;
+			string red = System.Convert.ToString(GetRed(col), 16);
+			red = red.ToUpper();
+			string green = System.Convert.ToString(GetGreen(col), 16);
+			green = green.ToUpper();
+			string blue = System.Convert.ToString(GetBlue(col), 16);
+			blue = blue.ToUpper();
+			if (red.Length == 1)
+				red = "0" + red;
+			if (green.Length == 1)
+				green = "0" + green;
+			if (blue.Length == 1)
+				blue = "0" + blue;
+			return red + green + blue;
 		}
 
 		public static WdColor GetWordColor(WdColorIndex colorindex)
