@@ -217,10 +217,10 @@ namespace WordToLatex
         /// </summary>
         public static void Convert()
         {
-            object then = false;
-            object FileName = false;
+            object readOnly = false;
+            object visible = false;
 
-            Object NoMissing = System.Reflection.Missing.Value;
+            Object missing = System.Reflection.Missing.Value;
 
             try
             {
@@ -292,20 +292,20 @@ namespace WordToLatex
 
                 _document = _wordApp.Documents.Open(
                                 ref Name,
-                                ref NoMissing,
-                                ref then,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref FileName,
-                                ref NoMissing,
-                                ref NoMissing,
-                                ref NoMissing);
+                                ref missing,
+                                ref readOnly,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref missing,
+                                ref visible,
+                                ref missing,
+                                ref missing,
+                                ref missing);
             }
             catch (Exception e)
             {
@@ -357,9 +357,9 @@ namespace WordToLatex
         public static void ConvertFromWord()
         {
             object inputFile = "";
-            object NoMissing = System.Reflection.Missing.Value;
-            object then = false;
-            object FileName = false;
+            object missing = System.Reflection.Missing.Value;
+            object readOnly = false;
+            object visible = false;
 
             try
             {
@@ -388,20 +388,20 @@ namespace WordToLatex
                         System.IO.File.Copy(_inputFile as string, inputFile as string, true);
                         Doc = WordApp.Documents.Open(
                                         ref inputFile,
-                                        ref NoMissing,
-                                        ref then,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref FileName,
-                                        ref NoMissing,
-                                        ref NoMissing,
-                                        ref NoMissing);
+                                        ref missing,
+                                        ref readOnly,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing,
+                                        ref visible,
+                                        ref missing,
+                                        ref missing,
+                                        ref missing);
                     }
                     catch (Exception e)
                     {
@@ -703,10 +703,10 @@ namespace WordToLatex
             // for printing documents during image extract - 
             // but we don't want to print it actually
             // so setting of default documet size and margins
-            Object NoMissing = System.Reflection.Missing.Value;
-            Object boolObj = false;
+            Object missing = System.Reflection.Missing.Value;
+            Object visible = false;
             _printDoc = _wordApp.Documents.Add(
-                ref NoMissing, ref NoMissing, ref NoMissing, ref boolObj);
+                ref missing, ref missing, ref missing, ref visible);
 
             _printDoc.PageSetup.PaperSize = Word.WdPaperSize.wdPaperA4;
             _printDoc.PageSetup.TopMargin = 72.0f;
