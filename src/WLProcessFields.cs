@@ -112,10 +112,10 @@ namespace WordToLatex
             {
                 comment.Delete();
             }
-            // clean InlineSape errors
-            foreach (Word.InlineShape inlineSape in WLConvertor.Doc.InlineShapes)
+            // clean InlineShape errors
+            foreach (Word.InlineShape inlineShape in WLConvertor.Doc.InlineShapes)
             {
-                inlineSape.AlternativeText = "@WL-SHAPEOK";
+                inlineShape.AlternativeText = "@WL-SHAPEOK";
             }
             // now translate fields with sequence; a field deleted or unlinked leaves the
             // collection and the next one takes its index
@@ -145,10 +145,10 @@ namespace WordToLatex
         public static void FieldSequence(Word.Field field)
         {
             field.Select();
-			object misstart = WLConvertor.WordApp.Selection.Range.End;
+			object rangeStart = WLConvertor.WordApp.Selection.Range.End;
 			WLConvertor.WordApp.Selection.Paragraphs.Item(1).Range.Select();
-			object tableEnd = WLConvertor.WordApp.Selection.Range.End;
-			string captionString = WLConvertor.Doc.Range(ref misstart,ref tableEnd).Text.Trim();
+			object rangeEnd = WLConvertor.WordApp.Selection.Range.End;
+			string captionString = WLConvertor.Doc.Range(ref rangeStart,ref rangeEnd).Text.Trim();
             object count = 1;
 			Word.Paragraph prevParagraph = WLConvertor.WordApp.Selection.Paragraphs.Item(1).Previous(ref count);
 			if (prevParagraph == null)
@@ -160,10 +160,10 @@ namespace WordToLatex
             bool objectFound = false;
 
 
-            int ShapesCnt = 0;
+            int shapesCount = 0;
             try
             {
-                ShapesCnt = WLConvertor.WordApp.Selection.ShapeRange.Count;
+                shapesCount = WLConvertor.WordApp.Selection.ShapeRange.Count;
             }
             catch (System.Exception)
             {
@@ -187,19 +187,19 @@ namespace WordToLatex
 				inlineShape.AlternativeText += "@WL-CAPTION: "+captionString;
 				objectFound = true;
             }
-            else if (ShapesCnt != 0)
+            else if (shapesCount != 0)
             {
-                Word.Shape Shape = WLConvertor.WordApp.Selection.ShapeRange.Item(ref count);
-                Shape.AlternativeText += "@WL-CAPTION: " + captionString;
+                Word.Shape shape = WLConvertor.WordApp.Selection.ShapeRange.Item(ref count);
+                shape.AlternativeText += "@WL-CAPTION: " + captionString;
                 objectFound = true;
             }
 			if(objectFound)
 			{
 				field.Select();
 				object unit = Word.WdUnits.wdCharacter;
-				misstart = WLConvertor.WordApp.Selection.Paragraphs.Item(1).Range.Start;
-				tableEnd = WLConvertor.WordApp.Selection.Paragraphs.Item(1).Range.End - 1;
-				WLConvertor.Doc.Range(ref misstart, ref tableEnd).Delete(ref unit, ref count);
+				rangeStart = WLConvertor.WordApp.Selection.Paragraphs.Item(1).Range.Start;
+				rangeEnd = WLConvertor.WordApp.Selection.Paragraphs.Item(1).Range.End - 1;
+				WLConvertor.Doc.Range(ref rangeStart, ref rangeEnd).Delete(ref unit, ref count);
 			}
 			else
 			{
@@ -352,8 +352,8 @@ namespace WordToLatex
         //works ONLY with eps!
         public static string FieldImg(Word.Shape shape)
         {
-            object unit = true;
-            shape.Select(ref unit);
+            object replace = true;
+            shape.Select(ref replace);
             WLConvertor.WordApp.Selection.Copy();
             try
             {
@@ -421,7 +421,6 @@ namespace WordToLatex
             oMissing, oMissing, oMissing);
             WLImage.EditBoundingBox(oFileName.ToString(), oFileName.ToString().Replace(".temp", ""), width, height);
 
-            int slashId = oFileName.ToString().LastIndexOf('/');
             WLConvertor.Doc.Activate();
             File.Delete(oFileName.ToString());
 
