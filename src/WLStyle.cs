@@ -94,13 +94,13 @@ namespace WordToLatex
 
         bool TranslateHeading()
         {
-            int growStyle = IsHeadingStyle(_style.NameLocal);
-            if (growStyle > 0)
+            int headingLevel = IsHeadingStyle(_style.NameLocal);
+            if (headingLevel > 0)
             {
                 try
                 {
-                    _startString += WLConfiguration.GetTranslationTableItem("HEADING" + growStyle).Start;
-                    _endString = WLConfiguration.GetTranslationTableItem("HEADING" + growStyle).End + _endString;
+                    _startString += WLConfiguration.GetTranslationTableItem("HEADING" + headingLevel).Start;
+                    _endString = WLConfiguration.GetTranslationTableItem("HEADING" + headingLevel).End + _endString;
                     return true;
                 }
                 catch (WLErrorException)
@@ -227,9 +227,9 @@ namespace WordToLatex
                     _startString += WLConfiguration.GetTranslationTableItem("FONT_STRIKE").Start;
                     _endString = WLConfiguration.GetTranslationTableItem("FONT_STRIKE").End + _endString;
                 }
-                bool expertModel = false;
-                if ((Word.WdColor)font.Shading.BackgroundPatternColor != Word.WdColor.wdColorAutomatic && 
-                    (Word.WdColor)font.Shading.BackgroundPatternColor != Word.WdColor.wdColorWhite)
+                bool borderWritten = false;
+                if (font.Shading.BackgroundPatternColor != Word.WdColor.wdColorAutomatic && 
+                    font.Shading.BackgroundPatternColor != Word.WdColor.wdColorWhite)
                 {
                     try
                     {
@@ -237,15 +237,15 @@ namespace WordToLatex
                         {
                             _startString += WLConfiguration.GetTranslationTableItem("COLOR_BG_AND_BORDER").Start.Replace("#COLOR", WLRGB.GetHTMLColor((int)font.Shading.BackgroundPatternColor)).Replace("#BORDER_COLOR", WLRGB.GetHTMLColor((int)font.Borders.Item(Word.WdBorderType.wdBorderTop).Color));
                             _endString = WLConfiguration.GetTranslationTableItem("COLOR_BG_AND_BORDER").End + _endString;
-                            expertModel = true;
+                            borderWritten = true;
                         }
                     }
                     catch (System.Exception)
                     {
-                        expertModel = false;
+                        borderWritten = false;
                     }
                     
-                    if (!expertModel)
+                    if (!borderWritten)
                     {
                         _startString += WLConfiguration.GetTranslationTableItem("COLOR_BG").Start.Replace("#COLOR", WLRGB.GetHTMLColor((int)font.Shading.BackgroundPatternColor));
                         _endString = WLConfiguration.GetTranslationTableItem("COLOR_BG").End + _endString;
@@ -258,11 +258,11 @@ namespace WordToLatex
                         if (font.Borders.Enable == -1)
                         {
                             if (font.Borders.Item(Word.WdBorderType.wdBorderTop).Color != Word.WdColor.wdColorAutomatic &&
-                                (Word.WdColor)font.Borders.Item(Word.WdBorderType.wdBorderTop).Color != Word.WdColor.wdColorBlack)
+                                font.Borders.Item(Word.WdBorderType.wdBorderTop).Color != Word.WdColor.wdColorBlack)
                             {
                                 _startString += WLConfiguration.GetTranslationTableItem("COLOR_BORDER").Start.Replace("#BORDER_COLOR", WLRGB.GetHTMLColor((int)font.Borders.Item(Word.WdBorderType.wdBorderTop).Color));
                                 _endString = WLConfiguration.GetTranslationTableItem("COLOR_BORDER").End + _endString;
-                                expertModel = true;
+                                borderWritten = true;
                             }
                             else
                             {
@@ -273,11 +273,11 @@ namespace WordToLatex
                     }
                     catch (System.Exception)
                     {
-                        expertModel = false;
+                        borderWritten = false;
                     }
 
                 }
-                if (font.Color != Word.WdColor.wdColorAutomatic && (Word.WdColor)font.Color != Word.WdColor.wdColorBlack)
+                if (font.Color != Word.WdColor.wdColorAutomatic && font.Color != Word.WdColor.wdColorBlack)
                 {
                     _startString += WLConfiguration.GetTranslationTableItem("COLOR_TEXT").Start.Replace("#COLOR", WLRGB.GetHTMLColor((int)font.Color));
                     _endString = WLConfiguration.GetTranslationTableItem("COLOR_TEXT").End + _endString;

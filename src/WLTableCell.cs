@@ -235,8 +235,8 @@ namespace WordToLatex
                 != Word.WdLineStyle.wdLineStyleNone)
                 ret[0]="|";
 
-            if ((int)_cell.Shading.BackgroundPatternColor != (int)Word.WdColor.wdColorAutomatic &&
-                (int)_cell.Shading.BackgroundPatternColor != (int)Word.WdColor.wdColorWhite)
+            if (_cell.Shading.BackgroundPatternColor != Word.WdColor.wdColorAutomatic &&
+                _cell.Shading.BackgroundPatternColor != Word.WdColor.wdColorWhite)
                 ret[3] = color.Replace("#COLOR", WLRGB.GetHTMLColor((int)_cell.Shading.BackgroundPatternColor));
 
             switch (_cell.Range.Paragraphs.Item(1).Alignment)
@@ -336,14 +336,10 @@ namespace WordToLatex
         {
             _cell.Select();
 
-            int retVal =
-                (int)WLConvertor.WordApp.Selection.get_Information(
+            return (int)WLConvertor.WordApp.Selection.get_Information(
                 Word.WdInformation.wdEndOfRangeRowNumber) -
                 (int)WLConvertor.WordApp.Selection.get_Information(
                 Word.WdInformation.wdStartOfRangeRowNumber) + 1;
-
-
-            return retVal;
                 
         }
     }
