@@ -75,7 +75,7 @@ namespace WordToLatex
 					//this prevents marking hyperlinks or references or symbols
 					try
 					{
-						object paramOne = (object)(1);
+						object paramOne = 1;
 						object unit = Word.WdUnits.wdCharacter;
 						object prevStyle = range.Previous(ref unit, ref paramOne).Style;
 						Word.Style style = WLConvertor.Doc.Styles.Item(ref prevStyle);

@@ -71,35 +71,35 @@ namespace WordToLatex
                           {
                               try
                               {
-                                  WLTranslationTableItem wordParOneItem = null;
-                                  WLTranslationTableItem testPar =
+                                  WLTranslationTableItem alignItem = null;
+                                  WLTranslationTableItem paragraphItem =
                                       WLConfiguration.GetTranslationTableItem("PARAGRAPH");
 
                                   switch (t.Rows.Alignment)
                                   {
                                       case Word.WdRowAlignment.wdAlignRowCenter:
-                                          wordParOneItem =
+                                          alignItem =
                                               WLConfiguration.GetTranslationTableItem("ALIGN_CENTER");
                                           break;
                                       case Word.WdRowAlignment.wdAlignRowRight:
-                                          wordParOneItem =
+                                          alignItem =
                                               WLConfiguration.GetTranslationTableItem("ALIGN_RIGHT");
                                           break;
                                       default:
-                                          wordParOneItem =
+                                          alignItem =
                                               WLConfiguration.GetTranslationTableItem("ALIGN_LEFT");
                                           break;
                                   }
                                   if (WLConfiguration.GetOption("PARAGRAPH_ALIGNMENTS") == "yes")
                                       WLConvertor.Out.
-                                          Write(WLCharTranslation.TranslateWLMacros(testPar.Start +
-                                          wordParOneItem.Start));
+                                          Write(WLCharTranslation.TranslateWLMacros(paragraphItem.Start +
+                                          alignItem.Start));
 
                                   p_table.Convert();
 
                                   if (WLConfiguration.GetOption("PARAGRAPH_ALIGNMENTS") == "yes")
                                       WLConvertor.Out.
-                                          Write(WLCharTranslation.TranslateWLMacros(wordParOneItem.End + testPar.End));
+                                          Write(WLCharTranslation.TranslateWLMacros(alignItem.End + paragraphItem.End));
                               }
                               catch (WLErrorException e)
                               {

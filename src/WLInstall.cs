@@ -94,9 +94,6 @@ namespace WordToLatex
 
             object type = Microsoft.Office.Core.MsoControlType.msoControlButton;
 
-            //template path
-            string templatePath = _installPath + TEMPLATE_NAME;
-
             try
             {
                 Console.WriteLine("Installing menu to Word");
@@ -145,8 +142,6 @@ namespace WordToLatex
         /// </summary>
         public static void Uninstall()
         {
-            object missing = System.Reflection.Missing.Value;
-
             try
             {
                 Console.WriteLine("Uninstalling menu from Word");
@@ -160,9 +155,6 @@ namespace WordToLatex
                         menu.Delete();
                     }
                 }
-
-                //template path
-                string templatePath = _installPath + TEMPLATE_NAME;
 
                 string startup_path = _wordApp.Path;
 

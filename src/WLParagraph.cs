@@ -19,18 +19,18 @@ namespace WordToLatex
  **/
 internal class WLParagraph : WLDocumentPart
 	{
-		/**
-		 * Constructor.
-		 * PARAMETERS:
-		 * 	@par - Word paragraph that is to be converted
-		 * 	@partype - type of paragraph to be converted
-		 **/
 		public static void Init()
 		{
 			// Only the constructor increments this counter, so calling Init before a new
 			// conversion restarts the progress numbering.
 			countN = 0;
 		}
+		/**
+		 * Constructor.
+		 * PARAMETERS:
+		 * 	@par - Word paragraph that is to be converted
+		 * 	@partype - type of paragraph to be converted
+		 **/
 		public WLParagraph(Word.Paragraph par, WLParagraphType partype)
 		{
 			// The counter grows here, at construction, not when printing, so the number that
@@ -412,10 +412,9 @@ internal class WLParagraph : WLDocumentPart
 		/// </summary>
 		private string SpecialCharsTranslation(string str)
 		{
-			int eleven = 11;
-			string s = new String((char) eleven,2);
+			string s = new String((char) 11,2);
 			str = str.Replace(s, "");
-			s = new String((char)eleven,1);
+			s = new String((char) 11,1);
 			str = WLCharTranslation.TranslateSpecialLatexChars(str);
 			try 
 			{

@@ -35,11 +35,11 @@ namespace WordToLatex
         Word.Range range = WLConvertor.WordApp.Selection.Range;
         object dlgObj = WLConvertor.WordApp.Dialogs.Item(Word.WdWordDialog.wdDialogInsertSymbol);
         System.Type dlgType = dlgObj.GetType();
-        String FontName = dlgType.InvokeMember("Font", System.Reflection.BindingFlags.GetProperty, null, dlgObj, new object[] { }).ToString();
+        String fontName = dlgType.InvokeMember("Font", System.Reflection.BindingFlags.GetProperty, null, dlgObj, new object[] { }).ToString();
         int charNum = Convert.ToInt32(dlgType.InvokeMember("CharNum", System.Reflection.BindingFlags.GetProperty, null, dlgObj, new object[] { }).ToString());
         charNum += 4096;
 
-        if (FontName == "Symbol" && _symbolFont[charNum] != null)
+        if (fontName == "Symbol" && _symbolFont[charNum] != null)
         {
           // Есть такой символ в таблице соответствия
           range.Characters.Item(1).Text = Convert.ToChar(_symbolFont[charNum]).ToString();

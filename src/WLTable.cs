@@ -277,7 +277,6 @@ internal class WLTable : WLDocumentPart
 				WLConvertor.Out.Write(WLCharTranslation.TranslateWLMacros(decoding));
 				if (WLConfiguration.GetOption("OUTPUT_FORMAT")=="latex")
 				{
-					double []colswidth = _colswidth;
 					WLConvertor.Out.Write("{");
 					int cols = _table.Columns.Count;
 					int row = 0;
@@ -319,7 +318,7 @@ internal class WLTable : WLDocumentPart
 							border = "|";
 						if (row > 0 && _table.Cell(row, i+1).Borders.Item(Word.WdBorderType.wdBorderLeft).LineStyle != Word.WdLineStyle.wdLineStyleNone)
 							border = "|";
-						WLConvertor.Out.Write(border+"p{"+((int)colswidth[i]-14)+"pt}");
+						WLConvertor.Out.Write(border+"p{"+((int)_colswidth[i]-14)+"pt}");
 					}
 					// The closing rule is drawn by default and dropped only when the chosen row's
 					// last cell has no right border.
